@@ -1,0 +1,6 @@
+namespace NotteWindow
+{
+    public partial class App : System.Windows.Application
+    {
+    }
+}
