@@ -143,6 +143,8 @@ namespace Clipore
                 XmlNodeList allChildren = XMLHistory.SelectSingleNode("historyRoot//theHistory").ChildNodes;
                 listBox.Items.Clear();
                 historyList.Clear();
+                historyMouth.Clear();
+                historyday.Clear();
                 ClipboardItemClass.Clear();
                 indexClipboard = -1;
 
@@ -319,6 +321,8 @@ namespace Clipore
             listBox.Items.RemoveAt(index);
             ClipboardItemClass.RemoveAt(index);
             HistoryConfig.historyList.RemoveAt(index);
+            HistoryConfig.historyMouth.RemoveAt(index);
+            HistoryConfig.historyday.RemoveAt(index);
         }
 
         public void ClearConfig()
@@ -502,6 +506,7 @@ namespace Clipore
             XMLFavorite.SelectSingleNode("root//favorite").RemoveChild(allChildren.Item(index));
             SaveXMLFavorite();
             FavoritesItemClass.RemoveAt(index);
+            favoriteList.RemoveAt(index);
 
         }
         public void RemoveAllFavorite()
