@@ -37,5 +37,24 @@ namespace Tests
             helper.RemoveAll();
             Assert.Empty(LoadRules());
         }
+
+        [Fact]
+        public void CanRecordRefusesEmptyRecordedAndRuleTexts()
+        {
+            LoadRules();
+            DetectionHelper helper = new DetectionHelper();
+            helper.Add("密码", 0);
+            helper.Add("test", 1);
+            HistoryConfig.historyList.Clear();
+            HistoryConfig.historyList.Add("已记录");
+
+            Assert.False(DetectionHelper.CanRecord(""));
+            Assert.False(DetectionHelper.CanRecord(" \r\n"));
+            Assert.False(DetectionHelper.CanRecord("已记录"));
+            Assert.False(DetectionHelper.CanRecord("我的密码是123"));
+            Assert.False(DetectionHelper.CanRecord("test"));
+            Assert.True(DetectionHelper.CanRecord("a test"));
+            HistoryConfig.historyList.Clear();
+        }
     }
 }

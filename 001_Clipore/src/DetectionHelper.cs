@@ -51,5 +51,22 @@ namespace Clipore
             Node.RemoveAll();
             DetectionDocument.Save(configPath);
         }
+
+        /// <summary>
+        /// 剪贴数据是否可以记录：为空、已有记录、包含类型(1)的检测文本或等于类型(2)的检测文本时不记录
+        /// </summary>
+        public static bool CanRecord(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text) || HistoryConfig.historyList.Contains(text))
+                return false;
+            foreach (XmlNode Node in DetectionDocument.SelectSingleNode("root//dataList").ChildNodes)
+            {
+                string args = Node.Attributes.GetNamedItem("args").InnerText;
+                string index = Node.Attributes.GetNamedItem("index").InnerText;
+                if ((index == "0" && text.Contains(args)) || (index == "1" && text == args))
+                    return false;
+            }
+            return true;
+        }
     }
 }
