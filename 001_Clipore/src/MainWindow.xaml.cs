@@ -151,6 +151,12 @@ namespace Clipore
             new FindHistoryWindow(historyListBox).Show();
         }
 
+        private void ThemeItem_Click(object sender, RoutedEventArgs e)
+        {
+            new ThemeSetting(themeHelper, historyListBox).ShowDialog();
+            historyConfig.Read(historyListBox, notifyIcon);
+        }
+
         private void DetectionDataConfigItem_Click(object sender, RoutedEventArgs e)
         {
             new DetectionDataWindow().Show();
