@@ -86,51 +86,6 @@ namespace Clipore
         #endregion
 
         #region 按钮
-        public void ButtonStoryboardNormal(Button button, int mode)
-        {
-            Storyboard storyboard = new Storyboard();
-            DoubleAnimation heightChange = new DoubleAnimation();
-            DoubleAnimation widthChange = new DoubleAnimation();
-            heightChange.Duration = new Duration(new TimeSpan(0, 0, 0, 0, 18));
-            widthChange.Duration = new Duration(new TimeSpan(0, 0, 0, 0, 18));
-            Storyboard.SetTarget(heightChange, button);
-            Storyboard.SetTarget(widthChange, button);
-            Storyboard.SetTargetProperty(heightChange, new PropertyPath("Height"));
-            Storyboard.SetTargetProperty(widthChange, new PropertyPath("Width"));
-            switch (mode)
-            {
-                case 0:
-                    heightChange.To = 26; widthChange.To = 97;
-                    break;
-                case 1:
-                    heightChange.To = 25; widthChange.To = 95;
-                    break;
-            }
-            storyboard.Children.Add(heightChange);
-            storyboard.Children.Add(widthChange);
-            storyboard.Begin(button);
-        }
-
-        private void saveBtn_MouseEnter(object sender, MouseEventArgs e)
-        {
-            ButtonStoryboardNormal(saveBtn, 0);
-        }
-
-        private void saveBtn_MouseLeave(object sender, MouseEventArgs e)
-        {
-            ButtonStoryboardNormal(saveBtn, 1);
-        }
-
-        private void customThemeBtn_MouseEnter(object sender, MouseEventArgs e)
-        {
-            ButtonStoryboardNormal(customThemeBtn, 0);
-        }
-
-        private void customThemeBtn_MouseLeave(object sender, MouseEventArgs e)
-        {
-            ButtonStoryboardNormal(customThemeBtn, 1);
-        }
-
         private void saveBtn_Click(object sender, RoutedEventArgs e)
         {
             themeHelper.Save(ref ThemeList, ref CustomThemeList, this, ref historyListBox);
