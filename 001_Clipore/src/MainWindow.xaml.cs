@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
+using AppPlugins;
 using Clipore.Properties;
 using Clipboard = System.Windows.Clipboard;
 
@@ -33,6 +37,8 @@ namespace Clipore
         HistoryConfig historyConfig;
         ThemeHelper themeHelper;
         WpfMessageHelper wpfMessage = new WpfMessageHelper();
+        PluginManager pluginManager = new PluginManager();
+        List<IAppPlugins> plugins = new List<IAppPlugins>();//已启用的插件
 
         public MainWindow()
         {
@@ -50,6 +56,7 @@ namespace Clipore
             themeHelper.CCheck(Settings.Default.Theme, true);
             historyConfig.Read(historyListBox, notifyIcon);
             new DetectionHelper().LoadConfig();
+            LoadPlugins();
 
             SourceInitialized += (sender, e) =>
             {
@@ -89,16 +96,34 @@ namespace Clipore
             {
                 texts.Add(Clipboard.GetText());
             }
+            string pluginResult = null;
             foreach (string text in texts)
             {
-                SaveHistory(text);
+                if (!DetectionHelper.CanRecord(text))
+                    continue;
+                //插件处理
+                bool save = true;
+                string result = text;
+                foreach (IAppPlugins plugin in plugins)
+                {
+                    AppSaveResult saveResult = AppSaveResult.SAVE;
+                    result = plugin.PluginFunc(result, ref saveResult);
+                    save = save && saveResult == AppSaveResult.SAVE;
+                }
+                if (result != text)
+                    pluginResult = result;
+                if (save)
+                    SaveHistory(result);
+            }
+            if (pluginResult != null)
+            {
+                CopyCheck.copyFromApp = true;
+                Clipboard.SetDataObject(pluginResult);
             }
         }
 
         private void SaveHistory(string text)
         {
-            if (!DetectionHelper.CanRecord(text))
-                return;
             historyConfig.Save(text, DateTime.Now.ToString(), DateTime.Now.Month.ToString(), DateTime.Now.Day.ToString());
             historyConfig.Read(historyListBox, notifyIcon);
 
@@ -124,6 +149,42 @@ namespace Clipore
         {
             historyConfig.ClearConfig();
             historyConfig.Read(historyListBox, notifyIcon);
+        }
+        #endregion
+
+        //插件
+        #region 插件
+        private void LoadPlugins()
+        {
+            plugins.Clear();
+            pluginWindowListItem.Items.Clear();
+            List<string> names = new List<string>();
+            Dictionary<string, bool> pluginList = new Dictionary<string, bool>();
+            pluginManager.loadPlugin(names, pluginList);
+            for (int i = 0; i < names.Count; i++)
+            {
+                if (!pluginList.ElementAt(i).Value)
+                    continue;
+                IAppPlugins plugin = pluginManager.GetPlugin(Environment.CurrentDirectory, pluginList, i);
+                if (plugin == null)
+                    continue;
+                plugin.InitializePlugin(Path.Combine(Environment.CurrentDirectory, pluginList.ElementAt(i).Key));
+                plugins.Add(plugin);
+
+                MenuItem windowItem = new MenuItem() { Header = names[i] };
+                windowItem.Click += (sender, e) => { plugin.PluginSettingWindow().Show(); };
+                pluginWindowListItem.Items.Add(windowItem);
+            }
+        }
+
+        private void pluginManagerItem_Click(object sender, RoutedEventArgs e)
+        {
+            new PluginManagerWindow().ShowDialog();
+            if (dataManager.PluginManagerData.change)
+            {
+                dataManager.PluginManagerData.change = false;
+                LoadPlugins();
+            }
         }
         #endregion
 

@@ -26,6 +26,7 @@ namespace Copy_Next
                 fileStream.Close();
 
                 EditConfig("False", "");
+                ReadConfig();
             }
             else
             {
