@@ -132,7 +132,7 @@ namespace Clipore
                     {
                         for (int i = 0; i < HistoryConfig.historyday.Count; i++)
                         {
-                            if (HistoryConfig.historyday[i] == days[dayFindItem.SelectedIndex])
+                            if (HistoryConfig.historyMouth[i] == str && HistoryConfig.historyday[i] == days[dayFindItem.SelectedIndex])
                             {
                                 historyListBox.SelectedIndex = i;
                                 historyListBox.ScrollIntoView(historyListBox.Items[i]);
