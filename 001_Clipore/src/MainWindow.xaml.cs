@@ -322,6 +322,13 @@ namespace Clipore
         {
             CloseBtn.Source = CloseCH;
             notifyIcon.Dispose();
+            //Clipore已不再使用插件，将卸载插件模块写入为true，下次启动时删除插件文件夹
+            foreach (string item in Directory.GetDirectories("Plugins"))
+            {
+                string unitmoudel = Path.Combine(item, "unit.ctool");
+                if (File.Exists(unitmoudel))
+                    File.WriteAllText(unitmoudel, bool.TrueString);
+            }
             System.Windows.Application.Current.Shutdown();
         }
         #endregion

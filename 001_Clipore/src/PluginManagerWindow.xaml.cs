@@ -106,9 +106,9 @@ namespace Clipore
         {
             if (pluginListBox.SelectedItem != null)
             {
-                //写入卸载标记，下次启动时删除插件文件夹
+                //写入卸载标记（false：不再读取插件），Clipore关闭时写入为true，下次启动时删除插件文件夹
                 string pluginFolder = Path.GetDirectoryName(plugins.ElementAt(pluginListBox.SelectedIndex).Key);
-                File.WriteAllText(Path.Combine(pluginFolder, "unit.ctool"), bool.TrueString);
+                File.WriteAllText(Path.Combine(pluginFolder, "unit.ctool"), bool.FalseString);
                 wpfMessage.ShowMessage("插件将在下次启动软件时卸载。", "卸载插件", false);
             }
         }
