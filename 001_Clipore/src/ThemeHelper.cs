@@ -373,13 +373,13 @@ namespace Clipore
             ThemeFontHistory.SetAttribute("data", ThemeFontHistoryData);
 
             XmlElement BackgroundImageTop = doc.CreateElement("BackgroundImageTop");
-            BackgroundImageTop.SetAttribute("data", BackgroundImageTopData);
+            BackgroundImageTop.SetAttribute("data", Path.GetFileName(BackgroundImageTopData));
 
             XmlElement BackgroundImageInside = doc.CreateElement("BackgroundImageInside");
-            BackgroundImageInside.SetAttribute("data", BackgroundImageInsideData);
+            BackgroundImageInside.SetAttribute("data", Path.GetFileName(BackgroundImageInsideData));
 
             XmlElement BackgroundImageMinMode = doc.CreateElement("BackgroundImageMinMode");
-            BackgroundImageMinMode.SetAttribute("data", BackgroundImageMinModeData);
+            BackgroundImageMinMode.SetAttribute("data", Path.GetFileName(BackgroundImageMinModeData));
 
 
             XmlElement SelectionColor = doc.CreateElement("SelectionColor");
@@ -403,16 +403,6 @@ namespace Clipore
             if (savePath == null)
             {
                 NewDirectory = Path.Combine(ThemeFolderPath, @"Clipore自定义主题");
-
-                if (Directory.Exists(NewDirectory))
-                {
-                    string[] files = Directory.GetFiles(NewDirectory);
-                    foreach (string s in files)
-                    {
-                        File.Delete(s);
-                    }
-                }
-
             }
             else
             {
@@ -472,13 +462,24 @@ namespace Clipore
                     thingsNeedTransfer.Add(BackgroundImageMinModeData);
                 }
             }
+            //图片都存在后再清理旧主题文件，保留本次要用到的图片
+            if (savePath == null)
+            {
+                string[] files = Directory.GetFiles(NewDirectory);
+                foreach (string s in files)
+                {
+                    if (!thingsNeedTransfer.Contains(s, StringComparer.OrdinalIgnoreCase))
+                        File.Delete(s);
+                }
+            }
             string NewFile = Path.Combine(NewDirectory, @"CustomTheme.xml");
             FileStream fs = new FileStream(NewFile, FileMode.Create, FileAccess.ReadWrite);
             fs.Close();
             foreach (string i in thingsNeedTransfer)
             {
                 string name = Path.GetFileName(i);
-                File.Copy(i, Path.Combine(NewDirectory, name));
+                if (!string.Equals(i, Path.Combine(NewDirectory, name), StringComparison.OrdinalIgnoreCase))
+                    File.Copy(i, Path.Combine(NewDirectory, name), true);
             }
             doc.Save(NewFile);
             WpfMessage.ShowMessage("已保存自定义主题。", "保存结果",false);
