@@ -327,10 +327,13 @@ namespace Clipore
 
         public void ClearConfig()
         {
+            indexClipboard = -1;
             CheckHistoryFile();
             XMLHistory.SelectSingleNode("historyRoot//theHistory").RemoveAll();
             SaveXMLHistory();
             HistoryConfig.historyList.Clear();
+            HistoryConfig.historyMouth.Clear();
+            HistoryConfig.historyday.Clear();
             ClipboardItemClass.Clear();
         }
 
@@ -516,6 +519,7 @@ namespace Clipore
             XMLFavorite.SelectSingleNode("root//favorite").RemoveAll();
             SaveXMLFavorite();
             FavoritesItemClass.Clear();
+            favoriteList.Clear();
         }
     }
 
