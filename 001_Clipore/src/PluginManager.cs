@@ -223,8 +223,8 @@ namespace Clipore
                         IAppPlugins iac = (IAppPlugins)Activator.CreateInstance(tType);
                         return iac;
                     }
-                    WpfMessage.ShowMessage("读取插件功能时出现错误！", "无法读取插件功能", false);
                 }
+                WpfMessage.ShowMessage("读取插件功能时出现错误！", "无法读取插件功能", false);
             }
             catch (Exception)
             {
