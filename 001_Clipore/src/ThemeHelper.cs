@@ -477,9 +477,9 @@ namespace Clipore
             fs.Close();
             foreach (string i in thingsNeedTransfer)
             {
-                string name = Path.GetFileName(i);
-                if (!string.Equals(i, Path.Combine(NewDirectory, name), StringComparison.OrdinalIgnoreCase))
-                    File.Copy(i, Path.Combine(NewDirectory, name), true);
+                string target = Path.Combine(NewDirectory, Path.GetFileName(i));
+                if (!string.Equals(i, target, StringComparison.OrdinalIgnoreCase))
+                    File.Copy(i, target, true);
             }
             doc.Save(NewFile);
             WpfMessage.ShowMessage("已保存自定义主题。", "保存结果",false);
