@@ -153,7 +153,7 @@ namespace Clipore
             BorderOriginal.CornerRadius = new CornerRadius(15, 15, 15, 15);
             BorderOriginal.BorderThickness = new Thickness(1);
             BorderOriginal.Child = stackPanel;
-            BorderOriginal.Background = (Brush)new SolidColorBrush(Colors.Transparent);
+            BorderOriginal.Background = new SolidColorBrush(Colors.Transparent);
             BorderOriginal.BorderBrush = (Brush)this.Resources["SampleSelectionColor"];
             var itemClass = new ItemClass();
             itemClass.ItemBorder = ItemBorder;
@@ -161,11 +161,11 @@ namespace Clipore
             itemClass.ItemBorder.Child = BorderOriginal;
             itemClass.ItemBorder.MouseEnter += (sender, e) =>
             {
-                this.BorderBackgroundChange(itemClass, (Brush)new SolidColorBrush(Colors.Transparent), (Brush)this.Resources["SampleSelectedColor"], 1);
+                this.BorderBackgroundChange(itemClass, new SolidColorBrush(Colors.Transparent), (Brush)this.Resources["SampleSelectedColor"], 1);
             };
             itemClass.ItemBorder.MouseLeave += (sender, e) =>
             {
-                this.BorderBackgroundChange(itemClass, (Brush)this.Resources["SampleSelectionColor"], (Brush)new SolidColorBrush(Colors.Transparent), 1);
+                this.BorderBackgroundChange(itemClass, (Brush)this.Resources["SampleSelectionColor"], new SolidColorBrush(Colors.Transparent), 1);
             };
             this.ClipboardItemClass.Add(itemClass);
 
@@ -180,7 +180,7 @@ namespace Clipore
             };
             //添加内容
             ListBoxItem.Content = itemClass.ItemBorder;
-            ListBoxItem.Style = (Style)(Application.Current.Resources["ListBoxItemStyle1"]);
+            ListBoxItem.Style = (Style)Application.Current.Resources["ListBoxItemStyle1"];
             listBox.Items.Add(ListBoxItem);
         }
 
@@ -191,10 +191,10 @@ namespace Clipore
                 if (this.indexClipboard > -1)
                 {
                     this.ClipboardItemClass[this.indexClipboard].IsSelected = false;
-                    this.BorderBackgroundChange(this.ClipboardItemClass[this.indexClipboard], (Brush)this.Resources["SampleSelectionColor"], (Brush)new SolidColorBrush(Colors.Transparent), 1);
+                    this.BorderBackgroundChange(this.ClipboardItemClass[this.indexClipboard], (Brush)this.Resources["SampleSelectionColor"], new SolidColorBrush(Colors.Transparent), 1);
                 }
                 this.indexClipboard = listBox.SelectedIndex;
-                this.BorderBackgroundChange(this.ClipboardItemClass[this.indexClipboard], (Brush)new SolidColorBrush(Colors.Transparent), (Brush)this.Resources["SampleSelectedColor"], 3);
+                this.BorderBackgroundChange(this.ClipboardItemClass[this.indexClipboard], new SolidColorBrush(Colors.Transparent), (Brush)this.Resources["SampleSelectedColor"], 3);
                 this.ClipboardItemClass[this.indexClipboard].IsSelected = true;
             }
         }
@@ -203,9 +203,8 @@ namespace Clipore
         {
             if (!itemClass.IsSelected)
             {
-                BrushConverter brushConverter = new BrushConverter();
-                itemClass.BorderOriginal.BorderBrush = (Brush)OriginalBrush;
-                itemClass.ItemBorder.BorderBrush = (Brush)SelectedBrush;
+                itemClass.BorderOriginal.BorderBrush = OriginalBrush;
+                itemClass.ItemBorder.BorderBrush = SelectedBrush;
                 itemClass.ItemBorder.BorderThickness = new Thickness(BorderThickness);
             }
         }

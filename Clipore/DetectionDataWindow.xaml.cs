@@ -19,7 +19,6 @@ namespace Clipore
         private BitmapImage CloseCH = new BitmapImage(new Uri("Resources/关闭.png", UriKind.Relative));
         private BitmapImage CloseEnter = new BitmapImage(new Uri("Resources/关闭Enter.png", UriKind.Relative));
         private BitmapImage ClosePres = new BitmapImage(new Uri("Resources/关闭Pres.png", UriKind.Relative));
-        private BrushConverter brushConverter = new BrushConverter();
         private DetectionHelper detectionHelper = new DetectionHelper();
 
         private WpfMessageHelper wpfMessage = new WpfMessageHelper();
@@ -268,7 +267,6 @@ namespace Clipore
         {
             if (!itemClass.IsSelected)
             {
-                BrushConverter brushConverter = new BrushConverter();
                 itemClass.BorderOriginal.BorderBrush = OriginalBrush;
                 itemClass.ItemBorder.BorderBrush = SelectedBrush;
                 itemClass.ItemBorder.BorderThickness = new Thickness(BorderThickness);

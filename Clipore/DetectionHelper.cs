@@ -30,7 +30,7 @@ namespace Clipore
 
         public void Add(String args,int index)
         {
-            XmlNode EmoticonNode = (XmlNode)DetectionDocument.SelectSingleNode("root//dataList");
+            XmlNode EmoticonNode = DetectionDocument.SelectSingleNode("root//dataList");
             XmlElement element = DetectionDocument.CreateElement("data");
             element.SetAttribute("args", args);
             element.SetAttribute("index", index.ToString());
@@ -40,14 +40,14 @@ namespace Clipore
 
         public void Remove(int index)
         {
-            XmlNode Node = (XmlNode)DetectionDocument.SelectSingleNode("root//dataList");
+            XmlNode Node = DetectionDocument.SelectSingleNode("root//dataList");
             Node.RemoveChild(Node.ChildNodes[index]);
             DetectionDocument.Save(configPath);
         }
 
         public void RemoveAll()
         {
-            XmlNode Node = (XmlNode)DetectionDocument.SelectSingleNode("root//dataList");
+            XmlNode Node = DetectionDocument.SelectSingleNode("root//dataList");
             Node.RemoveAll();
             DetectionDocument.Save(configPath);
         }

@@ -30,7 +30,6 @@ namespace Clipore
         string HistoryFilePath        = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Clipore", "history.clipdat"); //存储位置
         public string FavoriteFile    = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Clipore", "favo.clipdat");
 
-        BrushConverter brushConverter = new BrushConverter();
         public XmlDocument XMLHistory = new XmlDocument();
 
         public static List<string> historyList  = new List<string>();
@@ -69,7 +68,7 @@ namespace Clipore
 
                 string encryptTempxml = MySecurity.SEncryptString(tempXml.InnerXml);
                 FileStream aFile      = new FileStream(HistoryFilePath, FileMode.Create, FileAccess.ReadWrite);
-                StreamWriter sw       = new StreamWriter((Stream)aFile);
+                StreamWriter sw       = new StreamWriter(aFile);
                 sw.WriteLine(encryptTempxml);
                 sw.Close();
                 aFile.Close();
@@ -88,7 +87,7 @@ namespace Clipore
 
                 string encryptstr  = MySecurity.SEncryptString(newXML.InnerXml);
                 FileStream aFile   = new FileStream(HistoryFilePath, FileMode.Create, FileAccess.ReadWrite);
-                StreamWriter sw    = new StreamWriter((Stream)aFile);
+                StreamWriter sw    = new StreamWriter(aFile);
                 sw.WriteLine(encryptstr);
                 sw.Close();
                 aFile.Close();
@@ -103,7 +102,7 @@ namespace Clipore
         {
             string encryptstr = MySecurity.SEncryptString(XMLHistory.InnerXml);
             FileStream aFile = new FileStream(HistoryFilePath, FileMode.Create, FileAccess.ReadWrite);
-            StreamWriter sw = new StreamWriter((Stream)aFile);
+            StreamWriter sw = new StreamWriter(aFile);
             sw.WriteLine(encryptstr);
             sw.Close();
             aFile.Close();
@@ -269,7 +268,6 @@ namespace Clipore
         {
             if (!itemClass.IsSelected)
             {
-                BrushConverter brushConverter       = new BrushConverter();
                 itemClass.BorderOriginal.BorderBrush = OriginalBrush;
                 itemClass.ItemBorder.BorderBrush     = SelectedBrush;
                 itemClass.ItemBorder.BorderThickness = new Thickness(BorderThickness);
@@ -352,7 +350,7 @@ namespace Clipore
 
                 var encryptTempxml     = MySecurity.SEncryptString(tempXml.InnerXml);
                 FileStream aFile       = new FileStream(FavoriteFile, FileMode.Create, FileAccess.ReadWrite);
-                StreamWriter sw        = new StreamWriter((Stream)aFile);
+                StreamWriter sw        = new StreamWriter(aFile);
                 sw.WriteLine(encryptTempxml);
                 sw.Close();
                 aFile.Close();
@@ -371,7 +369,7 @@ namespace Clipore
                 var encryptstr = MySecurity.SEncryptString(newXML.InnerXml);
 
                 FileStream aFile = new FileStream(FavoriteFile, FileMode.Create, FileAccess.ReadWrite);
-                StreamWriter sw = new StreamWriter((Stream)aFile);
+                StreamWriter sw = new StreamWriter(aFile);
                 sw.WriteLine(encryptstr);
                 sw.Close();
                 aFile.Close();
@@ -385,7 +383,7 @@ namespace Clipore
         {
             string encryptstr = MySecurity.SEncryptString(XMLFavorite.InnerXml);
             FileStream aFile = new FileStream(FavoriteFile, FileMode.Create, FileAccess.ReadWrite);
-            StreamWriter sw = new StreamWriter((Stream)aFile);
+            StreamWriter sw = new StreamWriter(aFile);
             sw.WriteLine(encryptstr);
             sw.Close();
             aFile.Close();
@@ -410,7 +408,7 @@ namespace Clipore
 
             string encryptTempxml = MySecurity.SEncryptString(tempXml.InnerXml);
             FileStream newFile = new FileStream(FavoriteFile, FileMode.Create, FileAccess.ReadWrite);
-            StreamWriter sw = new StreamWriter((Stream)newFile);
+            StreamWriter sw = new StreamWriter(newFile);
             sw.WriteLine(encryptTempxml);
             sw.Close();
             newFile.Close();

@@ -71,7 +71,6 @@ namespace Clipore
             XmlNodeList xnodes = docPlugin.SelectSingleNode("root/pluginList").ChildNodes;
             for (int i = 0; i < list_path.Count; i++)
             {
-                Path.Combine(Environment.CurrentDirectory, list_path[i]);
                 //Plugins里面存放一个unit.ctool文件时，就不读取PluginFunc.dll
                 if (!File.Exists(Path.Combine(Path.GetDirectoryName(list_path[i]), "unit.ctool")))
                 {
@@ -212,9 +211,8 @@ namespace Clipore
         {
             try
             {
-                string locationNow = locationApp;
                 KeyValuePair<string, bool> itemg = pluginList.ElementAt(index);
-                Assembly ass = Assembly.LoadFile(Path.Combine(locationNow, itemg.Key));
+                Assembly ass = Assembly.LoadFile(Path.Combine(locationApp, itemg.Key));
                 Type[] tlist = ass.GetTypes();
                 foreach (var tType in tlist)
                 {

@@ -25,7 +25,6 @@ namespace Clipore
         private System.Windows.Forms.NotifyIcon notifyIcon;
         List<string> ThemePathList = new List<string>();
         List<string> ThemeNameList = new List<string>();
-        BitmapImage CloseCH = new BitmapImage(new Uri("Resources/关闭.png", UriKind.Relative));
 
         WpfMessageHelper WpfMessage = new WpfMessageHelper();
         BrushConverter brushConverter = new BrushConverter();

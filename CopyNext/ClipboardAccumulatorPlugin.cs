@@ -13,12 +13,10 @@ namespace Copy_Next
         string nextString;
         bool func1;
         private string configPath = "";
-        private string pluginIconPath = "";
 
         public void InitializePlugin(string PluginPath)
         {
             configPath = System.IO.Path.Combine(Path.GetDirectoryName(PluginPath), "Config.txt");
-            pluginIconPath = System.IO.Path.Combine(Path.GetDirectoryName(PluginPath), "Config.txt");
             if (File.Exists(configPath) == false)
             {
                 //初始化
