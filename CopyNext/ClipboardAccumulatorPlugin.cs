@@ -11,7 +11,7 @@ namespace Copy_Next
     {
         string nowResult;
         string nextString;
-        bool func1;
+        bool dontSave;
         private string configPath = "";
 
         public void InitializePlugin(string PluginPath)
@@ -35,7 +35,7 @@ namespace Copy_Next
         void ReadConfig()
         {
             string[] str = File.ReadAllLines(configPath);
-            func1 = bool.Parse(str[0]);
+            dontSave = bool.Parse(str[0]);
             nextString = str[1];
         }
 
@@ -57,7 +57,7 @@ namespace Copy_Next
                 nowResult = ClipboardResult;
             }
 
-            if (func1 == false)
+            if (dontSave == false)
             {
                 appSaveResult = AppSaveResult.SAVE;
             }
@@ -88,7 +88,7 @@ namespace Copy_Next
 
             Label label1 = new Label() {Content = "记录剪贴数据时先追加的文本，\n空则表示记录到目前的剪贴数\n据下一行 :" };
             TextBox textbox1 = new TextBox() { Text = nextString };
-            CheckBox checkbox1 = new CheckBox() { Content = "复制后剪贴数据不保存到软件", IsChecked = func1 };
+            CheckBox checkbox1 = new CheckBox() { Content = "复制后剪贴数据不保存到软件", IsChecked = dontSave };
             Button button1 = new Button() { Content = "显示插件目前记录的剪贴数据" };
             Button button2 = new Button() { Content = "清除插件目前记录的剪贴数据" };
             Button button3 = new Button() { Content = "保存设置"};
