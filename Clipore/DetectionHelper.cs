@@ -30,11 +30,11 @@ namespace Clipore
 
         public void Add(String args,int index)
         {
-            XmlNode EmoticonNode = DetectionDocument.SelectSingleNode("root//dataList");
+            XmlNode Node = DetectionDocument.SelectSingleNode("root//dataList");
             XmlElement element = DetectionDocument.CreateElement("data");
             element.SetAttribute("args", args);
             element.SetAttribute("index", index.ToString());
-            EmoticonNode.AppendChild(element);
+            Node.AppendChild(element);
             DetectionDocument.Save(configPath);
         }
 
