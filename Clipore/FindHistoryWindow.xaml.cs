@@ -19,7 +19,7 @@ namespace Clipore
         WpfMessageHelper wpfMessage = new WpfMessageHelper();
         Storyboard CloseAnimation;
         ListBox historyListBox;
-        List<string> mouths = new List<string>();
+        List<string> months = new List<string>();
         List<string> days = new List<string>();
 
         public FindHistoryWindow(ListBox listBox)
@@ -33,13 +33,13 @@ namespace Clipore
         {
             for (int i = 1; i < 13; i++)
             {
-                mouths.Add(i.ToString());
+                months.Add(i.ToString());
             }
             for (int i = 1; i < 32; i++)
             {
                 days.Add(i.ToString());
             }
-            mouthFindItem.ItemsSource = mouths;
+            monthFindItem.ItemsSource = months;
             dayFindItem.ItemsSource = days;
 
             Storyboard ShowAnimation = (Storyboard)Resources["Show"];
@@ -124,15 +124,15 @@ namespace Clipore
 
         private void FindBtn_Click(object sender, RoutedEventArgs e)//寻找项目
         {
-            if (mouthFindItem.SelectedItem != null && dayFindItem.SelectedItem != null)
+            if (monthFindItem.SelectedItem != null && dayFindItem.SelectedItem != null)
             {
-                foreach (string str in HistoryConfig.historyMouth)
+                foreach (string str in HistoryConfig.historyMonth)
                 {
-                    if (str == mouths[mouthFindItem.SelectedIndex])
+                    if (str == months[monthFindItem.SelectedIndex])
                     {
                         for (int i = 0; i < HistoryConfig.historyday.Count; i++)
                         {
-                            if (HistoryConfig.historyMouth[i] == str && HistoryConfig.historyday[i] == days[dayFindItem.SelectedIndex])
+                            if (HistoryConfig.historyMonth[i] == str && HistoryConfig.historyday[i] == days[dayFindItem.SelectedIndex])
                             {
                                 historyListBox.SelectedIndex = i;
                                 historyListBox.ScrollIntoView(historyListBox.Items[i]);

@@ -33,7 +33,7 @@ namespace Clipore
         public XmlDocument XMLHistory = new XmlDocument();
 
         public static List<string> historyList  = new List<string>();
-        public static List<string> historyMouth = new List<string>();
+        public static List<string> historyMonth = new List<string>();
         public static List<string> historyday   = new List<string>();
         List<ItemClass> ClipboardItemClass      = new List<ItemClass>();
         int indexClipboard                      = -1;
@@ -107,7 +107,7 @@ namespace Clipore
             sw.Close();
             aFile.Close();
         }
-        public void Save(string history, string time, string mouth, string day)
+        public void Save(string history, string time, string month, string day)
         {
             try
             {
@@ -116,7 +116,7 @@ namespace Clipore
                 XmlElement xl = XMLHistory.CreateElement("history");
                 xl.SetAttribute("time", time);
                 xl.SetAttribute("history", history);
-                xl.SetAttribute("mouth", mouth);
+                xl.SetAttribute("mouth", month);
                 xl.SetAttribute("day", day);
 
                 HistoryConfig.historyList.Add(history);
@@ -142,7 +142,7 @@ namespace Clipore
                 XmlNodeList allChildren = XMLHistory.SelectSingleNode("historyRoot//theHistory").ChildNodes;
                 listBox.Items.Clear();
                 historyList.Clear();
-                historyMouth.Clear();
+                historyMonth.Clear();
                 historyday.Clear();
                 ClipboardItemClass.Clear();
                 indexClipboard = -1;
@@ -169,7 +169,7 @@ namespace Clipore
             double w = 400;
             int h = 65;
             string xhistory = item.Attributes.GetNamedItem("history").Value;
-            string xmouth = item.Attributes.GetNamedItem("mouth").Value;
+            string xmonth = item.Attributes.GetNamedItem("mouth").Value;
             string xday = item.Attributes.GetNamedItem("day").Value;
 
             var panel = new StackPanel();
@@ -204,7 +204,7 @@ namespace Clipore
             panel.Children.Add(new Label() { Content = xhistory, Foreground = itemHeaderColor });
 
             HistoryConfig.historyList.Add(xhistory);
-            HistoryConfig.historyMouth.Add(xmouth);
+            HistoryConfig.historyMonth.Add(xmonth);
             HistoryConfig.historyday.Add(xday);
 
             Border historyOutBorder = new Border();
@@ -319,7 +319,7 @@ namespace Clipore
             listBox.Items.RemoveAt(index);
             ClipboardItemClass.RemoveAt(index);
             HistoryConfig.historyList.RemoveAt(index);
-            HistoryConfig.historyMouth.RemoveAt(index);
+            HistoryConfig.historyMonth.RemoveAt(index);
             HistoryConfig.historyday.RemoveAt(index);
         }
 
@@ -330,7 +330,7 @@ namespace Clipore
             XMLHistory.SelectSingleNode("historyRoot//theHistory").RemoveAll();
             SaveXMLHistory();
             HistoryConfig.historyList.Clear();
-            HistoryConfig.historyMouth.Clear();
+            HistoryConfig.historyMonth.Clear();
             HistoryConfig.historyday.Clear();
             ClipboardItemClass.Clear();
         }
