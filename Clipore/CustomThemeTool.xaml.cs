@@ -64,7 +64,7 @@ namespace Clipore
                  ClipboardListBox_SelectionChanged(historyListBox);
             };
             themeHelper = new ThemeHelper(this,new System.Windows.Forms.NotifyIcon());
-            themeHelper.CCheck(Properties.Settings.Default.Theme, true);
+            themeHelper.ChangeTheme(Properties.Settings.Default.Theme, true);
         }
 
         private void Storyboard_Completed(object sender, EventArgs e)

@@ -31,7 +31,7 @@ namespace Clipore
             CloseAnimation = (Storyboard)Resources["Close"];
             Show.Begin();
             ThemeHelper = new ThemeHelper(this);
-            ThemeHelper.CCheck(Properties.Settings.Default.Theme, true);
+            ThemeHelper.ChangeTheme(Properties.Settings.Default.Theme, true);
         }
 
         private void CloseBtn_MouseEnter(object sender, MouseEventArgs e)

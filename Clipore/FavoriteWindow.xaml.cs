@@ -30,7 +30,7 @@ namespace Clipore
             InitializeComponent();
             HistoryConfig = new HistoryConfig();
             ThemeHelper = new ThemeHelper(this, notifyX);
-            ThemeHelper.CCheck(Clipore.Properties.Settings.Default.Theme, true);
+            ThemeHelper.ChangeTheme(Clipore.Properties.Settings.Default.Theme, true);
 
             grid1.Height = 0;
             ShowAnimation = (Storyboard)Resources["Show"];

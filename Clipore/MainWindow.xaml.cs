@@ -53,7 +53,7 @@ namespace Clipore
             dataManager.CheckAppTop = new CheckAppTop(this);
             historyConfig = new HistoryConfig(historyListBox);
             themeHelper = new ThemeHelper(this, notifyIcon, backgroundImageTop, backgroundImageInside, imgBorder1, imgBorder2, backgroundImageMinMode, imgBorderMinMode);
-            themeHelper.CCheck(Settings.Default.Theme, true);
+            themeHelper.ChangeTheme(Settings.Default.Theme, true);
             historyConfig.Read(historyListBox, notifyIcon);
             new DetectionHelper().LoadConfig();
             LoadPlugins();
@@ -279,7 +279,7 @@ namespace Clipore
                 ((Storyboard)Resources["Normal"]).Begin();
                 MNBtn.Content = "M";
             }
-            themeHelper.CCheck(Settings.Default.Theme, true);
+            themeHelper.ChangeTheme(Settings.Default.Theme, true);
         }
 
         private void MinBtn_MouseEnter(object sender, MouseEventArgs e)

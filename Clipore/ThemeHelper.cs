@@ -60,7 +60,7 @@ namespace Clipore
             LoadCustomTheme();
         }
 
-        public String CCheck(string CheckText, bool ChangeNow)//样式
+        public String ChangeTheme(string CheckText, bool ChangeNow)//样式
         {
             string result = "蓝海";
             ClearImageBackground();
@@ -234,7 +234,7 @@ namespace Clipore
                                     }
                                     if (!dataManager.NormalAndMin)
                                     {
-                                        CCheckMinMode();
+                                        ChangeMinModeTheme();
                                     }
 
                                     if (CustomThemeData.ThemeFont.First() == '#')
@@ -296,7 +296,7 @@ namespace Clipore
             return result;
         }//改变主题
 
-        public void CCheckMinMode()
+        public void ChangeMinModeTheme()
         {
             if (Properties.Settings.Default.Theme == "自定义")
                 if (BackgroundImageMinMode != null && File.Exists(CustomThemeData.BackgroundImageMinMode))
@@ -595,11 +595,11 @@ namespace Clipore
                     else
                         Properties.Settings.Default.CustomTheme = CustomThemeList.Text;
                 }
-                Properties.Settings.Default.Theme = CCheck(ThemeList.Text, true);
+                Properties.Settings.Default.Theme = ChangeTheme(ThemeList.Text, true);
                 ThemeList.Text = Properties.Settings.Default.Theme;
                 Properties.Settings.Default.Save();
                 ThemeHelper change = new ThemeHelper(ThemeSetting, notifyIcon, BackgroundImageTop, BackgroundImageInside, ImageBorder1, ImageBorder2, BackgroundImageMinMode, ImageBorderMinMode);
-                change.CCheck(Properties.Settings.Default.Theme, true);
+                change.ChangeTheme(Properties.Settings.Default.Theme, true);
                 WpfMessage.ShowMessage("主题已保存。", "保存成功",false);
 
             }
@@ -617,9 +617,9 @@ namespace Clipore
             {
                 ThemeList.Items.Add(i);
             }
-            ThemeList.Text = CCheck(Properties.Settings.Default.Theme, false);
+            ThemeList.Text = ChangeTheme(Properties.Settings.Default.Theme, false);
             ThemeHelper change = new ThemeHelper(ThemeSettingWindow, notifyIcon, BackgroundImageTop, BackgroundImageInside, ImageBorder1, ImageBorder2, BackgroundImageMinMode, ImageBorderMinMode);
-            change.CCheck(Properties.Settings.Default.Theme, true);
+            change.ChangeTheme(Properties.Settings.Default.Theme, true);
 
         }
     }
